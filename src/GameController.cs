@@ -436,7 +436,7 @@ public class GameController : MonoBehaviour {
 		{
 			var bombPos = new Vector2(0, -300);
 			bomb = (GameObject)Instantiate(bombPrefab, bombPos, Quaternion.identity);
-			bomb.GetComponent<BombScript>().target = players[UnityEngine.Random.Range(0, players.Count - 1)].transform;
+			bomb.GetComponent<BombScript>().target = players[UnityEngine.Random.Range(0, players.Count)].transform;
 
 			foreach (var item in players)
 			{
@@ -863,9 +863,9 @@ public class GameController : MonoBehaviour {
 			mode.gameObject.GetComponent<Image>().color = new Color(1, 1, 1, .5f);
 		}
 
-		// Mode n maps to child n + 1; mode 2 enables the first child of child 3.
-		UIElements[5].transform.GetChild(currentModePos + 1).GetChild(0).gameObject.GetComponent<Button>().interactable = true;
-		UIElements[5].transform.GetChild(currentModePos + 1).GetChild(0).gameObject.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+		// Mode n's button is child n of child 0, among the buttons just locked.
+		UIElements[5].transform.GetChild(0).GetChild(currentModePos).gameObject.GetComponent<Button>().interactable = true;
+		UIElements[5].transform.GetChild(0).GetChild(currentModePos).gameObject.GetComponent<Image>().color = new Color(1, 1, 1, 1);
 	}
 
 	public void SwitchMusic(bool b)
