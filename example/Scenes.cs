@@ -235,7 +235,7 @@ public static class Scenes
 		ui[1] = Make("WinnerPanel", canvas, false);
 		ui[2] = Label("Winner", ui[1]);
 		Key(Click("Replay", ui[1], gc.RestartLevel), KeyCode.R, ToggleKey.Mode.Button);
-		Click("Menu", ui[1], gc.RestartGame);
+		Key(Click("Menu", ui[1], gc.RestartGame), KeyCode.M, ToggleKey.Mode.Button);
 		ui[8] = Make("SelfAd", canvas, false);
 		Click("OpenAd", ui[8], () => gc.CloseSelfAd(true));
 		Click("CloseAd", ui[8], () => gc.CloseSelfAd(false));
@@ -273,6 +273,7 @@ public static class Scenes
 		var canvas = Make("Canvas");
 		tc.stepText = Label("Step", canvas).GetComponent<Text>();
 		tc.button = Labelled("Next", canvas, tc.NextStep).GetComponent<Button>();
+		Key(tc.button.gameObject, KeyCode.Return, ToggleKey.Mode.Button);
 		tc.burger = Burger(Burgers[0], Make("Player1")).transform;
 		tc.target = At(Make("Target", active: false), new Vector3(0, 5, 0)).transform;
 		Controller("Controller", canvas, tc.burger.GetComponent<BurgerController>(), KeyCode.Space);

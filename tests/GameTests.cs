@@ -154,6 +154,7 @@ public class GameTests
 			var bomb = GC.bomb.GetComponent<BombScript>();
 			Assert.Equal("Mr Brown", bomb.target.name);
 			Host.Collide(Find("Mr Brown"), Find("Mr Blue"));
+			Assert.Equal("Hit", Find("Mr Brown").GetComponent<AudioSource>().played.Single().name);
 			Host.Collide(Find("Mr Brown"), Find("Mr Blue"));
 			Assert.Equal("Mr Blue", bomb.target.name);
 			Run(.1f);

@@ -50,15 +50,7 @@ namespace UnityEngine
 	public class Texture2D : Object
 	{
 		Color32[] pixels;
-		public int width { get; }
-		public int height { get; }
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-			pixels = new Color32[width * height];
-		}
+		public Texture2D(int width, int height) { pixels = new Color32[width * height]; }
 
 		public Color[] GetPixels() => pixels.Select(p => (Color)p).ToArray();
 		public void SetPixels(Color[] colors) => pixels = colors.Select(c => (Color32)c).ToArray();
@@ -93,9 +85,8 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		public Collision2D(GameObject other) { gameObject = other; collider = other.GetComponent<Collider2D>(); }
+		internal Collision2D(GameObject other) { gameObject = other; }
 		public GameObject gameObject { get; }
-		public Collider2D collider { get; }
 	}
 
 	public struct RaycastHit2D

@@ -95,9 +95,7 @@ namespace UnityEngine
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
 		public override string name { get => owner.name; set => owner.name = value; }
-		public string tag { get => owner.tag; set => owner.tag = value; }
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public T[] GetComponents<T>() => owner.GetComponents<T>();
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
 		internal Component CloneFor(GameObject go)
@@ -112,7 +110,7 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
-		public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
+		internal bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -169,7 +167,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root => parent == null ? this : parent.root;
+		internal Transform root => parent == null ? this : parent.root;
 
 		public Vector3 position
 		{

@@ -12,7 +12,7 @@ namespace UnityEngine
 		public static float time => (float)gameTime;
 		public static float deltaTime { get; internal set; }
 		public static float timeScale = 1;
-		public static int frameCount { get; internal set; }
+		internal static int frameCount;
 	}
 
 	public enum KeyCode { None, Return, Escape, Space, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
