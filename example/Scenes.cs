@@ -42,7 +42,7 @@ public static class Scenes
 		return go;
 	}
 
-	static GameObject Label(string name, GameObject parent, string text = "") => With<Text>(Make(name, parent), t => t.text = text).gameObject;
+	static GameObject Label(string name, GameObject parent) => Make(name, parent).AddComponent<Text>().gameObject;
 
 	static GameObject Click(string name, GameObject parent, params Action[] calls)
 	{
