@@ -789,8 +789,7 @@ public class GameController : MonoBehaviour {
 		}
 		// Any key holding the max is taken. On a tie, or when nothing was painted (all zero), the
 		// first matching entry wins.
-		winnerColor = dict.FirstOrDefault(item => item.Value == dict.Values.Max()).Key;
-		return winnerColor;
+		return dict.FirstOrDefault(item => item.Value == dict.Values.Max()).Key;
 	}
 	#endregion
 

@@ -55,6 +55,7 @@ public class MonetizerScript : MonoBehaviour {
 				else
 					PlayerPrefs.SetInt("AdsToRate", adsToRate + 4);
 				ads = 0;
+				rounds = 0;
 			}
 			else
 			{

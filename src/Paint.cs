@@ -48,18 +48,24 @@ public class Paint : MonoBehaviour {
 				int yp = cy + y;
 				int yn = cy - y;
 				System.Random rand = this.r ?? new System.Random();
-				if (rand.Next(100) < spread)
+				if (rand.Next(100) < spread && OnTexture(xp, yp))
 					pixels [yp * 256 + xp] = col;
-				if (rand.Next(100) < spread)
+				if (rand.Next(100) < spread && OnTexture(xn, yp))
 					pixels [yp * 256 + xn] = col;
-				if (rand.Next(100) < spread)
+				if (rand.Next(100) < spread && OnTexture(xp, yn))
 					pixels [yn * 256 + xp] = col;
-				if (rand.Next(100) < spread)
+				if (rand.Next(100) < spread && OnTexture(xn, yn))
 					pixels [yn * 256 + xn] = col;
 			}
 		} // for x
 
 		targetTexture.SetPixels32(pixels);
 		targetTexture.Apply();
+	}
+
+	// The texture is 256 by 256; paint that falls past its border is dropped.
+	bool OnTexture(int x, int y)
+	{
+		return x >= 0 && x < 256 && y >= 0 && y < 256;
 	}
 }
