@@ -178,15 +178,16 @@ public class GameTests
 		Launch(PaintDay);
 		Play("Paint");
 		// A burger at the texture's top right corner, then at its right edge, paints up to the border and not round it.
-		var brown = Find("Mr Brown");
+		var brown = Find("Mr Brown").GetComponent<Paint>();
 		foreach (var y in new[] { 88.5f, 0 })
 		{
 			brown.transform.position = new Vector3(88.5f, y, 0);
 			Run(1 / 60f);
 		}
 		var texture = GC.targetTexture.GetPixels32();
-		Assert.Contains((Color32)brown.GetComponent<Paint>().paintColor, texture.Skip(250 * 256));
-		Assert.DoesNotContain((Color32)brown.GetComponent<Paint>().paintColor, Enumerable.Range(0, 256).Select(row => texture[row * 256]));
+		var colour = (Color32)brown.paintColor;
+		Assert.Contains(colour, texture.Skip(250 * 256));
+		Assert.DoesNotContain(colour, Enumerable.Range(0, 256).Select(row => texture[row * 256]));
 		Run(20);
 		// the winner is counted on another thread
 		SpinWait.SpinUntil(() => { Host.Frame(1 / 60f); return Find("WinnerPanel"); }, 5000);
