@@ -13,7 +13,7 @@ public class PaintWalls : MonoBehaviour {
 
 		foreach(Transform t in transform)
 		{
-			t.rotation = Quaternion.Euler(0, 0, Random.Range(0, (int)360));
+			t.rotation = Quaternion.Euler(0, 0, Random.Range(0, 360));
 
 			t.GetChild(0).position += shadowOffset;
 		}
