@@ -952,18 +952,12 @@ public class GameController : MonoBehaviour {
 		UIElements[11].GetComponent<Text>().text = currentLangStrings.SelectYourBurgers;
 		UIElements[12].GetComponent<Text>().text = currentLangStrings.SelectGameMode;
 		UIElements[13].GetComponent<Text>().text = currentLangStrings.Resume;
-		var temp = UIElements[15].transform.GetChild(0).GetComponent<Text>();
-		var temp2 = currentLangStrings.TutorialAsk;
-		UIElements[19].transform.GetChild(0).GetComponent<Text>().text = temp2;
-		temp.text = temp2;
-		var temp3 = UIElements[15].transform.GetChild(1).GetComponentInChildren<Text>();
-		temp2 = currentLangStrings.Yes;
-		UIElements[19].transform.GetChild(1).GetComponentInChildren<Text>().text = temp2;
-		temp3.text = temp2;
-		var temp4 = UIElements[15].transform.GetChild(2).GetComponentInChildren<Text>();
-		temp2 = currentLangStrings.No;
-		UIElements[19].transform.GetChild(2).GetComponentInChildren<Text>().text = temp2;
-		temp4.text = temp2;
+		UIElements[19].transform.GetChild(0).GetComponent<Text>().text = currentLangStrings.TutorialAsk;
+		UIElements[15].transform.GetChild(0).GetComponent<Text>().text = currentLangStrings.TutorialAsk;
+		UIElements[19].transform.GetChild(1).GetComponentInChildren<Text>().text = currentLangStrings.Yes;
+		UIElements[15].transform.GetChild(1).GetComponentInChildren<Text>().text = currentLangStrings.Yes;
+		UIElements[19].transform.GetChild(2).GetComponentInChildren<Text>().text = currentLangStrings.No;
+		UIElements[15].transform.GetChild(2).GetComponentInChildren<Text>().text = currentLangStrings.No;
 		UIElements[16].transform.GetChild(0).GetComponent<Text>().text = currentLangStrings.SomethingWentWrong.Replace("\\n", Environment.NewLine);
 		UIElements[16].transform.GetChild(1).GetComponentInChildren<Text>().text = currentLangStrings.Okay;
 		UIElements[17].GetComponentsInChildren<Text>(true)[0].text = currentLangStrings.Pause;
@@ -971,8 +965,7 @@ public class GameController : MonoBehaviour {
 
 		foreach (var item in players)
 		{
-			var temp5 = item.name;
-			switch (temp5)
+			switch (item.name)
 			{
 				case "Mr Brown":
 					item.GetComponent<BurgerController>().MyName = currentLangStrings.MrBrown;
