@@ -264,11 +264,10 @@ public class GameController : MonoBehaviour {
 				Camera.main.backgroundColor = new Color32(154, 214, 67, 255);
 				UIElements[0].SetActive(true);
 				ballHolder.SetActive(true);
-				var temp = new List<GameObject>();
-				temp = temp.Concat(goals).ToList();
-				temp.Add(ball);
+				var goalsAndBall = goals.ToList();
+				goalsAndBall.Add(ball);
 				// The camera frames the players, both goals and the ball.
-				Camera.main.gameObject.GetComponent<CameraFollow>().players = players.Concat(temp).ToList();
+				Camera.main.gameObject.GetComponent<CameraFollow>().players = players.Concat(goalsAndBall).ToList();
 
 				break;
 			case 2:
@@ -343,11 +342,9 @@ public class GameController : MonoBehaviour {
 		// Activating an already active spawn changes nothing, so this repeats until enough
 		// distinct spawns are on. The spawns must start inactive and there must be at least three,
 		// or the count never matches and the loop never ends.
-		while (tempGOList.Where(x => (x.activeSelf == true)).ToList().Count != ActiveSpawnsCount)
+		while (tempGOList.Count(x => x.activeSelf) != ActiveSpawnsCount)
 		{
-			tempGOList[UnityEngine.Random.Range(0, tempGOList.Count)]
-				.gameObject
-				.SetActive(true);
+			tempGOList[UnityEngine.Random.Range(0, tempGOList.Count)].SetActive(true);
 		}
 	}
 
@@ -804,7 +801,7 @@ public class GameController : MonoBehaviour {
 		// must have at least as many entries as the string has characters.
 		for (int i = 0; i < lastPlayersState.Length; i++)
 		{
-			var activePlayer = lastPlayersState[i] == '1' ? true : false;
+			var activePlayer = lastPlayersState[i] == '1';
 			players[i].GetComponent<BurgerAI>().enabled = !activePlayer;
 			allControllers[i].gameObject.SetActive(activePlayer);
 		}
@@ -1104,7 +1101,7 @@ public class GameController : MonoBehaviour {
 	{
 		// Stores 0 under ShowRateOurGame once the player has gone to the store page.
 		PlayerPrefs.SetInt("ShowRateOurGame", 0);
-		Application.OpenURL($"https://play.google.com/store/apps/details?id=com.samplestudio.BoomBurger");
+		Application.OpenURL("https://play.google.com/store/apps/details?id=com.samplestudio.BoomBurger");
 	}
 	#endregion
 
