@@ -40,9 +40,7 @@ public class LangManager : MonoBehaviour
 
 		using (TextReader reader = new StringReader(asset.text))
 		{
-			StringsSet result = (StringsSet)serializer.Deserialize(reader);
-
-			currentLangStrings = result;
+			currentLangStrings = (StringsSet)serializer.Deserialize(reader);
 		}
 
 		currentLangStrings.Language = language;
@@ -99,7 +97,7 @@ public class LangManager : MonoBehaviour
 
 			return Language;
 		}
-		catch(Exception e)
+		catch(Exception)
 		{
 			return "unknown";
 		}
@@ -111,11 +109,9 @@ public class LangManager : MonoBehaviour
 		{
 			AndroidJavaClass cls_Locale = new AndroidJavaClass("java.util.Locale");
 			AndroidJavaObject obj_Locale = cls_Locale.CallStatic<AndroidJavaObject>("getDefault");
-			string Language = obj_Locale.Call<string>("getISO3Language");
-			
-			return Language;
+			return obj_Locale.Call<string>("getISO3Language");
 		}
-		catch(Exception e)
+		catch(Exception)
 		{
 			return "Error";
 		}
