@@ -12,11 +12,11 @@ public class Paint : MonoBehaviour {
 
 	private Vector2 prevPos;
 
-	private System.Random r;
+	private System.Random random;
 
 	// Use this for initialization
 	void Start () {
-		r = new System.Random ();
+		random = new System.Random ();
 
 		Circle ((int)Mathf.Ceil((this.transform.position.x + 90) / 0.7f), 
 		        (int)Mathf.Ceil((this.transform.position.y + 90) / 0.7f), radius, paintColor);
@@ -47,7 +47,7 @@ public class Paint : MonoBehaviour {
 				int xn = cx - x;
 				int yp = cy + y;
 				int yn = cy - y;
-				System.Random rand = this.r ?? new System.Random();
+				System.Random rand = random ?? new System.Random();
 				if (rand.Next(100) < spread && OnTexture(xp, yp))
 					pixels [yp * 256 + xp] = col;
 				if (rand.Next(100) < spread && OnTexture(xn, yp))
