@@ -120,7 +120,7 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	public Texture2D targetTexture;
 	/// <summary>
-	/// The soccer round timer
+	/// The paint round timer
 	/// </summary>
 	public float Timer;
 	/// <summary>
@@ -333,18 +333,18 @@ public class GameController : MonoBehaviour {
 		// The int overload excludes the max, so 1 to 3 spawns are active.
 		var ActiveSpawnsCount = UnityEngine.Random.Range(1, 4);
 
-		var tempGOList = new List<GameObject>();
+		var spawns = new List<GameObject>();
 		foreach (Transform item in bumpSpawns.transform)
 		{
-			tempGOList.Add(item.gameObject);
+			spawns.Add(item.gameObject);
 		}
 
 		// Activating an already active spawn changes nothing, so this repeats until enough
 		// distinct spawns are on. The spawns must start inactive and there must be at least three,
 		// or the count never matches and the loop never ends.
-		while (tempGOList.Count(x => x.activeSelf) != ActiveSpawnsCount)
+		while (spawns.Count(x => x.activeSelf) != ActiveSpawnsCount)
 		{
-			tempGOList[UnityEngine.Random.Range(0, tempGOList.Count)].SetActive(true);
+			spawns[UnityEngine.Random.Range(0, spawns.Count)].SetActive(true);
 		}
 	}
 
@@ -360,15 +360,15 @@ public class GameController : MonoBehaviour {
 				Disable_Control(false);
 
 				// execute get color winner inside a thread
-				var tempArray = targetTexture.GetPixels().ToList();
+				var pixels = targetTexture.GetPixels().ToList();
 				// GetPixels is called on the main thread and the copy goes to the worker, which
 				// only counts colors. The result arrives through winnerColor, which the check
 				// below polls every frame.
-				var task = new System.Threading.Thread(() =>
+				var thread = new System.Threading.Thread(() =>
 				   {
-					   winnerColor = GetColorWinner(tempArray);
+					   winnerColor = GetColorWinner(pixels);
 				   });
-				task.Start();
+				thread.Start();
 			}
 			else if (!gameOver)
 			{
@@ -410,8 +410,8 @@ public class GameController : MonoBehaviour {
 		UIElements[8].SetActive(true);
 		yield return new WaitForSecondsRealtime(.5f);
 
-		var tempArray = targetTexture.GetPixels().ToList();
-		winnerColor = GetColorWinner(tempArray);
+		var pixels = targetTexture.GetPixels().ToList();
+		winnerColor = GetColorWinner(pixels);
 		UIElements[8].SetActive(false);
 
 	}
@@ -761,8 +761,8 @@ public class GameController : MonoBehaviour {
 	/// Gets the color with the highest hit(s) [Paint mode]
 	/// </summary>
 	/// <returns>The color with the highest hit(s) </returns>
-	/// <param name="tempArray">The targetTexture found pixels each color</param>
-	public Color GetColorWinner(List<Color> tempArray)
+	/// <param name="pixels">The targetTexture found pixels each color</param>
+	public Color GetColorWinner(List<Color> pixels)
 	{
 		var dict = new Dictionary<Color32, int>();
 		dict.Add(new Color32(255, 186, 101, 255), 0);
@@ -770,7 +770,7 @@ public class GameController : MonoBehaviour {
 		dict.Add(new Color32(254, 80, 118, 255), 0);
 		dict.Add(new Color32(39, 201, 196, 255), 0);
 
-		foreach (var item in tempArray)
+		foreach (var item in pixels)
 		{
 			// Each Color is converted to Color32 for the lookup. Only pixels that match one of the
 			// four colors exactly in 8-bit values are counted; blended or transparent pixels are
@@ -839,9 +839,9 @@ public class GameController : MonoBehaviour {
 	public void ModeSpin(bool insist)
 	{
 		var currentModePos = 0;
-		var d = PlayerPrefs.GetString("LastSpinDate", "never");
+		var lastSpinDate = PlayerPrefs.GetString("LastSpinDate", "never");
 		// One spin per calendar day: the same day reuses the stored mode unless insist is set.
-		if (d == System.DateTime.Today.Date.ToString() && !insist)
+		if (lastSpinDate == System.DateTime.Today.Date.ToString() && !insist)
 		{
 			currentModePos = PlayerPrefs.GetInt("CurrentMode");
 		}
@@ -849,9 +849,9 @@ public class GameController : MonoBehaviour {
 		{
 			// 0 to 3, the int max being excluded.
 			currentModePos = UnityEngine.Random.Range(0, 4);
-			d = System.DateTime.Today.Date.ToString();
+			lastSpinDate = System.DateTime.Today.Date.ToString();
 			PlayerPrefs.SetInt("CurrentMode", currentModePos);
-			PlayerPrefs.SetString("LastSpinDate", d);
+			PlayerPrefs.SetString("LastSpinDate", lastSpinDate);
 		}
 		foreach (Transform mode in UIElements[5].transform.GetChild(0))
 		{
@@ -1025,10 +1025,10 @@ public class GameController : MonoBehaviour {
 		}
 		else
 		{
-			var tmp = GameObject.FindGameObjectWithTag("GameModes").GetComponent<GameModes>();
-			if (tmp != null)
+			var gameModes = GameObject.FindGameObjectWithTag("GameModes").GetComponent<GameModes>();
+			if (gameModes != null)
 			{
-				tmp.PlayCarousel();
+				gameModes.PlayCarousel();
 			}
 			PlayerPrefs.SetInt("SecondLaunch", 0);
 		}
@@ -1072,10 +1072,10 @@ public class GameController : MonoBehaviour {
 
     public void CloseSelfAd(bool goToAd)
     {
-        var tmp = GameObject.FindGameObjectWithTag("GameModes");
-        if (tmp != null)
+        var gameModes = GameObject.FindGameObjectWithTag("GameModes");
+        if (gameModes != null)
         {
-            tmp.GetComponent<GameModes>().PlayCarousel();
+            gameModes.GetComponent<GameModes>().PlayCarousel();
         }
 
         if (goToAd)
@@ -1092,9 +1092,9 @@ public class GameController : MonoBehaviour {
 	public void ShowRateGame()
 	{
 		UIElements[20].SetActive(true);
-		var temp = UIElements[20].transform.GetComponentsInChildren<Text>();
-		temp[0].text = currentLangStrings.RateGame;
-		temp[1].text = currentLangStrings.Skip;
+		var texts = UIElements[20].transform.GetComponentsInChildren<Text>();
+		texts[0].text = currentLangStrings.RateGame;
+		texts[1].text = currentLangStrings.Skip;
 	}
 
 	public void RateGamePressed()
